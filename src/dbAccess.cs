@@ -1,0 +1,172 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using Mono.Data.Sqlite;
+using Array = UnityScript.Lang.Array;
+
+[Serializable]
+public class dbAccess
+{
+    private string connection;
+
+    private SqliteConnection dbcon;
+
+    private SqliteCommand dbcmd;
+
+    private SqliteDataReader reader;
+
+    public virtual void OpenDB(string p)
+    {
+        connection = RuntimeServices.op_Addition("URI=file:", p);
+        dbcon = new SqliteConnection(connection);
+        dbcon.Open();
+    }
+
+    public virtual SqliteDataReader BasicQuery(string q, bool r)
+    {
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = q;
+        reader = dbcmd.ExecuteReader();
+        return ((!r) ? null : reader);
+    }
+
+    public virtual ArrayList ReadFullTable(string tableName)
+    {
+        string text = default(string);
+        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("SELECT * FROM ", tableName), " ORDER BY time ");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+        ArrayList arrayList = new ArrayList();
+        while (reader.Read())
+        {
+            ArrayList arrayList2 = new ArrayList();
+            for (int i = 0; i < reader.FieldCount; i++)
+            {
+                arrayList2.Add(reader.GetValue(i));
+            }
+            arrayList.Add(arrayList2);
+        }
+        return arrayList;
+    }
+
+    public virtual void DeleteTableContents(string tableName, string whereClause)
+    {
+        string text = default(string);
+        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("DELETE FROM ", tableName), " WHERE "), whereClause);
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual void CreateTable(string name, Array col, Array colType)
+    {
+        string text = default(string);
+        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("CREATE TABLE ", name), "("), col[0]), " "), colType[0]), typeof(string));
+        for (int i = 1; i < col.length; i++)
+        {
+            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", col[i]), " "), colType[i])), typeof(string));
+        }
+        text = RuntimeServices.op_Addition(text, ")");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual void InsertIntoSingle(string tableName, string colName, string value)
+    {
+        string text = default(string);
+        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), "("), colName), ") "), "VALUES ("), value), ")");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual void InsertIntoSpecific(string tableName, Array col, Array values)
+    {
+        string text = default(string);
+        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), "("), col[0]), typeof(string));
+        for (int i = 1; i < col.length; i++)
+        {
+            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", col[i])), typeof(string));
+        }
+        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ") VALUES (", values[0])), typeof(string));
+        for (int j = 1; j < values.length; j++)
+        {
+            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", values[j])), typeof(string));
+        }
+        text = RuntimeServices.op_Addition(text, ")");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual void InsertInto(string tableName, Array values)
+    {
+        string text = default(string);
+        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), " VALUES ("), values[0]), typeof(string));
+        for (int i = 1; i < values.length; i++)
+        {
+            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", values[i])), typeof(string));
+        }
+        text = RuntimeServices.op_Addition(text, ")");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual void DropTables()
+    {
+        string text = default(string);
+        text = "DROP TABLE highscoresL1";
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+        text = "DROP TABLE highscoresL2";
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+        text = "DROP TABLE highscoresL3";
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+        text = "DROP TABLE savedgames";
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+    }
+
+    public virtual Array GetData(string tableName)
+    {
+        string text = default(string);
+        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("SELECT * FROM ", tableName), " ORDER BY time desc");
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
+        Array array = new Array();
+        while (reader.Read())
+        {
+            array.Push(reader.GetString(0));
+        }
+        return array;
+    }
+
+    public virtual void CloseDB()
+    {
+        if (!RuntimeServices.EqualityOperator(reader, null))
+        {
+            reader.Close();
+            reader = null;
+        }
+        if (!RuntimeServices.EqualityOperator(dbcmd, null))
+        {
+            dbcmd.Dispose();
+            dbcmd = null;
+        }
+        if (!RuntimeServices.EqualityOperator(dbcon, null))
+        {
+            dbcon.Close();
+            dbcon = null;
+        }
+    }
+}
