@@ -131,9 +131,9 @@ public class GameController : MonoBehaviour {
 			{
 				if (!pauseRecorded)
 				{
-					// On pause, differenceTime briefly holds the elapsed game time, not a pause
-					// length.
-					differenceTime = time;
+					// On pause, differenceTime briefly holds the time played in this scene (the
+					// resumed time left out), not a pause length.
+					differenceTime = time - resumeTime;
 					pauseRecorded = true;
 				}
 

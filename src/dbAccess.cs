@@ -130,6 +130,10 @@ public class dbAccess
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
+        text = "DROP TABLE highscoresL4";
+        dbcmd = dbcon.CreateCommand();
+        dbcmd.CommandText = text;
+        reader = dbcmd.ExecuteReader();
         text = "DROP TABLE savedgames";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
