@@ -146,7 +146,7 @@ public class Host
 		return text;
 	}
 
-	public static string Screen()
+	private static string Screen()
 	{
 		StringBuilder text = new StringBuilder();
 		foreach (string line in Engine.screen)

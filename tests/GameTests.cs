@@ -52,6 +52,8 @@ public class GameTests
 		Assert.Equal(new[] { "test 23" }, Query("SELECT playerName || ' ' || time FROM highscoresL1"));
 		Assert.Contains("<Ann>", Lines(Run("type Ann")));
 		Assert.Equal("Ann", PlayerPrefs.GetString("playerName"));
+		Run("click Quit Game");
+		Assert.True(Engine.quit);
 		Assert.Contains("Level: 1", Lines(Run("click Play Cyber World")));
 		Assert.Equal(4, Application.loadedLevel);
 	}
