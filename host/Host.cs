@@ -135,10 +135,9 @@ public class Host
 		string text = string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.0}, {2:0.0}, {3:0.0}) angles ({4}, {5}, {6})", found.name,
 			position.x, position.y, position.z, Math.Round(angles.x) % 360, Math.Round(angles.y) % 360, Math.Round(angles.z) % 360);
 		Renderer renderer = found.renderer;
-		if (renderer != null && renderer.material.mainTexture != null)
-			text += " texture " + renderer.material.mainTexture.name;
-		else if (renderer != null)
-			text += string.Format(CultureInfo.InvariantCulture, " colour ({0}, {1}, {2})", renderer.material.color.r, renderer.material.color.g, renderer.material.color.b);
+		if (renderer != null)
+			text += renderer.material.mainTexture != null ? " texture " + renderer.material.mainTexture.name
+				: string.Format(CultureInfo.InvariantCulture, " colour ({0}, {1}, {2})", renderer.material.color.r, renderer.material.color.g, renderer.material.color.b);
 		text += " on:";
 		foreach (Component component in found.components)
 			if (component is Behaviour && ((Behaviour)component).enabled)
