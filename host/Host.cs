@@ -92,7 +92,7 @@ public class Host
 			case "click":
 				if (!Engine.screen.Contains("[" + argument + "]"))
 					return "not on screen: " + argument + "\n";
-				Engine.click = argument;
+				Engine.click = Engine.buttons.Find(button => button.Key == argument).Value;
 				Step();
 				break;
 			case "key":

@@ -49,12 +49,11 @@ public class GameController : MonoBehaviour {
 			// from where it was saved.
 			resumeTime = int.Parse(resumeArray[1]);
 			Vector3 temp = suv.transform.position;
-			// x and z are parsed as integers, so a saved position like 12.7 fails to parse rather
-			// than rounding.
-			temp.x = int.Parse(resumeArray[2]);
+			// x and z are parsed as floats, so a saved position like 12.7 keeps its fraction.
+			temp.x = float.Parse(resumeArray[2]);
 			suv.transform.position = temp;
 			temp = suv.transform.position;
-			temp.z = int.Parse(resumeArray[3]);
+			temp.z = float.Parse(resumeArray[3]);
 			suv.transform.position = temp;
 
 			for (int i=0; i<int.Parse(resumeArray[4]); i++)
@@ -336,11 +335,10 @@ public class GameController : MonoBehaviour {
 		}
 
 		// Parked means within 0.6 units of the bay centre in x and z and within 6 degrees of its
-		// yaw. Angles are compared raw, so a bay near 0 degrees does not match a car near 359.
+		// yaw, measured across 0 degrees, so a bay near 0 degrees matches a car near 359.
 		if (position.x <= target.x + 0.6f && position.x >= target.x - 0.6f
 		    && position.z <= target.z + 0.6f && position.z >= target.z - 0.6f
-		    && angle.eulerAngles.y <= targetAngle.eulerAngles.y + 6
-		    && angle.eulerAngles.y >= targetAngle.eulerAngles.y - 6)
+		    && Mathf.Abs(Mathf.DeltaAngle(angle.eulerAngles.y, targetAngle.eulerAngles.y)) <= 6)
 			isParked = true;
 		else
 			isParked = false;

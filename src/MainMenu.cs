@@ -64,7 +64,7 @@ public class MainMenu : MonoBehaviour {
 		insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "scene", "level", "time", "x", "z", "lives"} );
 		// Column order here defines the order GameController writes and ResumeGameSceneController
 		// reads.
-		insertType = new UnityScript.Lang.Array(new object[] {"text", "int", "int", "int", "int", "int", "int"} );
+		insertType = new UnityScript.Lang.Array(new object[] {"text", "int", "int", "int", "float", "float", "int"} );
 		
 		try {
 			db.CreateTable (sqlQuery, insertValues, insertType);

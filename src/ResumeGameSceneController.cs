@@ -5,6 +5,7 @@ public class ResumeGameSceneController : MonoBehaviour {
 
 	public dbAccess db;
 	public GUISkin skin;  
+	private Vector2 scrollPosition = Vector2.zero;
 
 	// Use this for initialization
 	void Start () {
@@ -23,8 +24,6 @@ public class ResumeGameSceneController : MonoBehaviour {
 
 		GUI.Label(new Rect(Screen.width/2 / 2,Screen.height/2 - 90,400,300), "Saved Games For " + PlayerPrefs.GetString("playerName"));
 
-		Vector2 scrollPosition = Vector2.zero;
-
 		scrollPosition = GUI.BeginScrollView(new Rect(Screen.width/2 - 150,Screen.height/2,350,300), scrollPosition, new Rect(0, 0, 0, 500));
 		
 		db = new dbAccess();
@@ -35,6 +34,7 @@ public class ResumeGameSceneController : MonoBehaviour {
 		
 		db.CloseDB();
 
+		int y = 50;
 		foreach (object _row in databaseData) 
 		{
 			System.Collections.ArrayList row = _row as System.Collections.ArrayList;
@@ -63,9 +63,8 @@ public class ResumeGameSceneController : MonoBehaviour {
 					break;
 				}
 
-				// Every matching save is drawn at the same spot, so overlapping buttons hide all
-				// but one.
-				if (GUI.Button(new Rect(0,50,300,50),"Resume " + level))
+				// Each matching save gets its own button, one below the other.
+				if (GUI.Button(new Rect(0,y,300,50),"Resume " + level))
 				{
 					// Builds the "level,time,x,z,lives" string that GameController.Start splits by
 					// comma.
@@ -81,6 +80,7 @@ public class ResumeGameSceneController : MonoBehaviour {
 					// The stored scene number is the scene index that is loaded.
 					Application.LoadLevel(int.Parse(row[1].ToString()));
 				}
+				y += 50;
 			}
 		}
 

@@ -85,7 +85,7 @@ public class SUVController : MonoBehaviour
 				frontRightWheel.transform.Rotate(0f, direction, 0f);
 				frontLeftWheel.transform.Rotate(0f, direction, 0f);
 			}
-			if (direction == 0 && wheelAxisTurnLimit != 40)
+			if (direction == 0 && wheelAxisTurnLimit != 40 && !fixingWheels)
 			{
 				StartCoroutine(returnFrontWheelsToStraight());
 			}
@@ -142,7 +142,7 @@ public class SUVController : MonoBehaviour
 		fixingWheels = true;
 		if (wheelAxisTurnLimit >= 40)
 		{
-			while (wheelAxisTurnLimit != 40)
+			while (wheelAxisTurnLimit > 40)
 			{
 				wheelAxisTurnLimit--;
 				frontRightWheel.transform.Rotate(0f, -1f, 0f);
@@ -152,7 +152,7 @@ public class SUVController : MonoBehaviour
 		}
 		else if (wheelAxisTurnLimit <= 40)
 		{
-			while (wheelAxisTurnLimit != 40)
+			while (wheelAxisTurnLimit < 40)
 			{
 				wheelAxisTurnLimit++;
 				frontRightWheel.transform.Rotate(0f, 1f, 0f);

@@ -13,7 +13,10 @@ namespace UnityEngine
 		public static readonly List<string> screen = new List<string>();
 		public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-		public static string click, typed;
+		// A click lands on a spot; the first button drawn there in the next frame takes it.
+		public static Rect? click;
+		public static string typed;
+		public static readonly List<KeyValuePair<string, Rect>> buttons = new List<KeyValuePair<string, Rect>>();
 		public static bool quit;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static int frame, level, pending;
@@ -52,11 +55,13 @@ namespace UnityEngine
 					Step(routine.Key);
 			Physics();
 			screen.Clear();
+			buttons.Clear();
 			foreach (MonoBehaviour behaviour in Behaviours())
 				if (behaviour.enabled)
 					Send(behaviour, "OnGUI", null);
 			keys.Clear();
-			click = typed = null;
+			click = null;
+			typed = null;
 			frame++;
 			if (pending < 0)
 				return false;

@@ -133,6 +133,21 @@ namespace UnityEngine
 		}
 	}
 
+	public static class Mathf
+	{
+		public static float Abs(float f)
+		{
+			return Math.Abs(f);
+		}
+
+		// The shortest turn from current to target, from -180 to 180 degrees.
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360;
+			return delta > 180 ? delta - 360 : delta < -180 ? delta + 360 : delta;
+		}
+	}
+
 	public struct Vector2
 	{
 		public static Vector2 zero { get { return new Vector2(); } }
@@ -293,7 +308,8 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			Engine.screen.Add("[" + text + "]");
-			if (Engine.click != text)
+			Engine.buttons.Add(new KeyValuePair<string, Rect>(text, position));
+			if (!position.Equals(Engine.click))
 				return false;
 			Engine.click = null;
 			return true;

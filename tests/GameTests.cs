@@ -90,6 +90,8 @@ public class GameTests
 	{
 		Assert.Contains("angles (0, 40, 0)", Run("click Play Town", "axis Horizontal 1", "wait 1", "look frontLeftWheel"));
 		Assert.Contains("angles (0, 0, 0)", Run("axis Horizontal 0", "wait 1", "look frontRightWheel"));
+		Assert.Contains("angles (0, 320, 0)", Run("axis Horizontal 1", "wait 0.78", "axis Horizontal 0", "wait 0.02", "axis Horizontal -1", "wait 2", "look frontLeftWheel"));
+		Assert.Contains("angles (0, 335, 0)", Run("axis Horizontal 0", "wait 0.3", "look frontLeftWheel"));
 		Run("axis Vertical 1", "wait 0.5", "axis Vertical -1", "wait 0.2", "axis Vertical 0");
 		Assert.StartsWith("SUV at (0.0, 0.5, 3.0) angles (0, 0, 0)", Run("look Player"));
 		Assert.Contains("angles (0, 25, 0)", Run("axis Horizontal 1", "axis Vertical 1", "wait 1", "axis Vertical 0", "look Player"));
@@ -122,7 +124,7 @@ public class GameTests
 		Run("type Ann", "click Play Town", "wait 23");
 		Assert.Contains("Paused", Lines(Run("key Escape")));
 		Run("click Save and Back to Main Menu");
-		Assert.Equal(new[] { "Ann 1 1 20 0 0 3" }, Query("SELECT playerName || ' ' || scene || ' ' || level || ' ' || time || ' ' || x || ' ' || z || ' ' || lives FROM savedgames"));
+		Assert.Equal(new[] { "Ann 1 1 20 0.0 0.0 3" }, Query("SELECT playerName || ' ' || scene || ' ' || level || ' ' || time || ' ' || x || ' ' || z || ' ' || lives FROM savedgames"));
 		Assert.Contains("Time: 25s", Lines(Run("click Resume Games", "click Resume Town", "wait 8")));
 		Assert.Contains("Time: 25s", Lines(Run("key Escape", "axis Vertical 1", "wait 5")));
 		Assert.StartsWith("SUV at (0.0, 0.5, 0.0)", Run("look Player"));
@@ -154,15 +156,19 @@ public class GameTests
 	public void ResumeListsOnlyThePlayersSavesAndGoesOnWhereItWas()
 	{
 		Run("type Ann", "click Play Town", "axis Vertical -1", "wait 1", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 5");
-		Run("axis Vertical 1", "wait 0.3", "axis Vertical 0", "key Escape", "click Save and Back to Main Menu");
+		Run("axis Vertical 1", "wait 0.25", "axis Vertical 0", "key Escape", "click Save and Back to Main Menu");
 		Assert.DoesNotContain("[Resume Town]", Lines(Run("type Bob", "click Resume Games")));
-		string z = Query("SELECT z FROM savedgames")[0];
+		dbAccess db = new dbAccess();
+		db.OpenDB("parking.sqdb");
+		db.InsertInto("savedgames", new UnityScript.Lang.Array("'Ann'", 2, 1, 0, 0, 0, 3));
+		db.CloseDB();
 		Run("click Back to Main Menu", "type Ann");
 		string screen = Run("click Resume Games", "click Resume Town");
+		Assert.Equal(1, Application.loadedLevel);
 		Assert.Contains("Level: 2", Lines(screen));
 		Assert.Equal(2, Lines(screen).Count(line => line == "(car)"));
-		Assert.StartsWith("SUV at (0.0, 0.5, " + z + ".0)", Run("look Player"));
-		Assert.Empty(Query("SELECT * FROM savedgames"));
+		Assert.StartsWith("SUV at (0.0, 0.5, 12.4)", Run("look Player"));
+		Assert.Equal(new[] { "2" }, Query("SELECT scene FROM savedgames"));
 	}
 
 	[Fact]
