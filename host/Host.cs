@@ -90,9 +90,10 @@ public class Host
 				Step();
 				break;
 			case "click":
-				if (!Engine.screen.Contains("[" + argument + "]"))
+				int index = Engine.buttons.FindIndex(button => button.Key == argument);
+				if (index < 0)
 					return "not on screen: " + argument + "\n";
-				Engine.click = Engine.buttons.Find(button => button.Key == argument).Value;
+				Engine.click = Engine.buttons[index].Value;
 				Step();
 				break;
 			case "key":
