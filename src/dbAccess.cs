@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using Mono.Data.Sqlite;
 using Array = UnityScript.Lang.Array;
 
@@ -17,7 +16,7 @@ public class dbAccess
 
     public virtual void OpenDB(string p)
     {
-        connection = RuntimeServices.op_Addition("URI=file:", p);
+        connection = "URI=file:" + p;
         dbcon = new SqliteConnection(connection);
         dbcon.Open();
     }
@@ -27,13 +26,12 @@ public class dbAccess
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = q;
         reader = dbcmd.ExecuteReader();
-        return ((!r) ? null : reader);
+        return r ? reader : null;
     }
 
     public virtual ArrayList ReadFullTable(string tableName)
     {
-        string text = default(string);
-        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("SELECT * FROM ", tableName), " ORDER BY time ");
+        string text = "SELECT * FROM " + tableName + " ORDER BY time ";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -52,8 +50,7 @@ public class dbAccess
 
     public virtual void DeleteTableContents(string tableName, string whereClause)
     {
-        string text = default(string);
-        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("DELETE FROM ", tableName), " WHERE "), whereClause);
+        string text = "DELETE FROM " + tableName + " WHERE " + whereClause;
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -61,13 +58,12 @@ public class dbAccess
 
     public virtual void CreateTable(string name, Array col, Array colType)
     {
-        string text = default(string);
-        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("CREATE TABLE ", name), "("), col[0]), " "), colType[0]), typeof(string));
+        string text = "CREATE TABLE " + name + "(" + col[0] + " " + colType[0];
         for (int i = 1; i < col.length; i++)
         {
-            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", col[i]), " "), colType[i])), typeof(string));
+            text += ", " + col[i] + " " + colType[i];
         }
-        text = RuntimeServices.op_Addition(text, ")");
+        text += ")";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -75,8 +71,7 @@ public class dbAccess
 
     public virtual void InsertIntoSingle(string tableName, string colName, string value)
     {
-        string text = default(string);
-        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), "("), colName), ") "), "VALUES ("), value), ")");
+        string text = "INSERT INTO " + tableName + "(" + colName + ") VALUES (" + value + ")";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -84,18 +79,17 @@ public class dbAccess
 
     public virtual void InsertIntoSpecific(string tableName, Array col, Array values)
     {
-        string text = default(string);
-        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), "("), col[0]), typeof(string));
+        string text = "INSERT INTO " + tableName + "(" + col[0];
         for (int i = 1; i < col.length; i++)
         {
-            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", col[i])), typeof(string));
+            text += ", " + col[i];
         }
-        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ") VALUES (", values[0])), typeof(string));
+        text += ") VALUES (" + values[0];
         for (int j = 1; j < values.length; j++)
         {
-            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", values[j])), typeof(string));
+            text += ", " + values[j];
         }
-        text = RuntimeServices.op_Addition(text, ")");
+        text += ")";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -103,13 +97,12 @@ public class dbAccess
 
     public virtual void InsertInto(string tableName, Array values)
     {
-        string text = default(string);
-        text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.op_Addition(RuntimeServices.op_Addition("INSERT INTO ", tableName), " VALUES ("), values[0]), typeof(string));
+        string text = "INSERT INTO " + tableName + " VALUES (" + values[0];
         for (int i = 1; i < values.length; i++)
         {
-            text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", text, RuntimeServices.InvokeBinaryOperator("op_Addition", ", ", values[i])), typeof(string));
+            text += ", " + values[i];
         }
-        text = RuntimeServices.op_Addition(text, ")");
+        text += ")";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -117,8 +110,7 @@ public class dbAccess
 
     public virtual void DropTables()
     {
-        string text = default(string);
-        text = "DROP TABLE highscoresL1";
+        string text = "DROP TABLE highscoresL1";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -142,8 +134,7 @@ public class dbAccess
 
     public virtual Array GetData(string tableName)
     {
-        string text = default(string);
-        text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("SELECT * FROM ", tableName), " ORDER BY time desc");
+        string text = "SELECT * FROM " + tableName + " ORDER BY time desc";
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
@@ -157,17 +148,17 @@ public class dbAccess
 
     public virtual void CloseDB()
     {
-        if (!RuntimeServices.EqualityOperator(reader, null))
+        if (reader != null)
         {
             reader.Close();
             reader = null;
         }
-        if (!RuntimeServices.EqualityOperator(dbcmd, null))
+        if (dbcmd != null)
         {
             dbcmd.Dispose();
             dbcmd = null;
         }
-        if (!RuntimeServices.EqualityOperator(dbcon, null))
+        if (dbcon != null)
         {
             dbcon.Close();
             dbcon = null;
