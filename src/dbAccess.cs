@@ -14,19 +14,19 @@ public class dbAccess
 
     private SqliteDataReader reader;
 
-    public virtual void OpenDB(string p)
+    public virtual void OpenDB(string fileName)
     {
-        connection = "URI=file:" + p;
+        connection = "URI=file:" + fileName;
         dbcon = new SqliteConnection(connection);
         dbcon.Open();
     }
 
-    public virtual SqliteDataReader BasicQuery(string q, bool r)
+    public virtual SqliteDataReader BasicQuery(string query, bool returnReader)
     {
         dbcmd = dbcon.CreateCommand();
-        dbcmd.CommandText = q;
+        dbcmd.CommandText = query;
         reader = dbcmd.ExecuteReader();
-        return r ? reader : null;
+        return returnReader ? reader : null;
     }
 
     public virtual ArrayList ReadFullTable(string tableName)
@@ -35,17 +35,17 @@ public class dbAccess
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
-        ArrayList arrayList = new ArrayList();
+        ArrayList rows = new ArrayList();
         while (reader.Read())
         {
-            ArrayList arrayList2 = new ArrayList();
+            ArrayList row = new ArrayList();
             for (int i = 0; i < reader.FieldCount; i++)
             {
-                arrayList2.Add(reader.GetValue(i));
+                row.Add(reader.GetValue(i));
             }
-            arrayList.Add(arrayList2);
+            rows.Add(row);
         }
-        return arrayList;
+        return rows;
     }
 
     public virtual void DeleteTableContents(string tableName, string whereClause)
@@ -138,12 +138,12 @@ public class dbAccess
         dbcmd = dbcon.CreateCommand();
         dbcmd.CommandText = text;
         reader = dbcmd.ExecuteReader();
-        Array array = new Array();
+        Array names = new Array();
         while (reader.Read())
         {
-            array.Push(reader.GetString(0));
+            names.Push(reader.GetString(0));
         }
-        return array;
+        return names;
     }
 
     public virtual void CloseDB()
