@@ -31,10 +31,6 @@ public class SUVController : MonoBehaviour
 
 	private Light spotLight;
 
-	public SUVController()
-	{
-	}
-
 	public virtual void Start()
 	{
 		gameController = (GameController)GameObject.FindGameObjectWithTag("MainCamera").GetComponent("GameController");
@@ -94,22 +90,22 @@ public class SUVController : MonoBehaviour
 				StartCoroutine(checkVehicleUpsideDown());
 			}
 			movement = Input.GetAxis("Vertical");
-			Vector3 vector = new Vector3(0f, 1.5f, 0f);
+			Vector3 lightOffset = new Vector3(0f, 1.5f, 0f);
 			if (movement > 0f)
 			{
 				if (collider.bounds.extents.y == 0f)
 				{
 					transform.Translate(Vector3.forward * movement * speed * Time.deltaTime);
-					transform.Rotate(0f, (float)direction * Time.deltaTime * 25f, 0f);
-					spotLight.transform.position = transform.position + vector;
+					transform.Rotate(0f, direction * Time.deltaTime * 25f, 0f);
+					spotLight.transform.position = transform.position + lightOffset;
 					spotLight.transform.rotation = transform.rotation;
 				}
 			}
 			else if (movement < 0f && collider.bounds.extents.y == 0f)
 			{
 				transform.Translate(Vector3.forward * movement * speed * Time.deltaTime);
-				transform.Rotate(0f, (float)(direction * -1) * Time.deltaTime * 25f, 0f);
-				spotLight.transform.position = transform.position + vector;
+				transform.Rotate(0f, direction * -1 * Time.deltaTime * 25f, 0f);
+				spotLight.transform.position = transform.position + lightOffset;
 				spotLight.transform.rotation = transform.rotation;
 			}
 			if (Input.GetKeyDown(KeyCode.L))
@@ -226,10 +222,6 @@ public class SUVController : MonoBehaviour
 	}
 
 	public virtual void OnGUI()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

@@ -19,8 +19,4 @@ public class ballController : MonoBehaviour
 	{
 		renderer.material.color = colors[UnityEngine.Random.Range(0, colors.Length)];
 	}
-
-	public virtual void Main()
-	{
-	}
 }
