@@ -17,57 +17,57 @@ public class MainMenu : MonoBehaviour {
 		// Creates every table the game uses the first time the menu loads.
 		db.OpenDB(DatabaseName);
 		
-		string sqlQuery = "highscoresL1";
-		var insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
-		var insertType = new UnityScript.Lang.Array(new object[] {"text", "int"} );
+		string tableName = "highscoresL1";
+		var columnNames = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
+		var columnTypes = new UnityScript.Lang.Array(new object[] {"text", "int"} );
 		
 		// CreateTable throws once a table already exists; the error is ignored so later runs keep
 		// old scores.
 		try {
-			db.CreateTable (sqlQuery, insertValues, insertType);
+			db.CreateTable (tableName, columnNames, columnTypes);
 		} catch (System.Exception e){
 			
 		}
 
 
-		sqlQuery = "highscoresL2";
-		insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
-		insertType = new UnityScript.Lang.Array(new object[] {"text", "int"} );
+		tableName = "highscoresL2";
+		columnNames = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
+		columnTypes = new UnityScript.Lang.Array(new object[] {"text", "int"} );
 		
 		try {
-			db.CreateTable (sqlQuery, insertValues, insertType);
+			db.CreateTable (tableName, columnNames, columnTypes);
 		} catch (System.Exception e){
 			
 		}
 
-		sqlQuery = "highscoresL3";
-		insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
-		insertType = new UnityScript.Lang.Array(new object[] {"text", "int"} );
+		tableName = "highscoresL3";
+		columnNames = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
+		columnTypes = new UnityScript.Lang.Array(new object[] {"text", "int"} );
 		
 		try {
-			db.CreateTable (sqlQuery, insertValues, insertType);
+			db.CreateTable (tableName, columnNames, columnTypes);
 		} catch (System.Exception e){
 			
 		}
 
-		sqlQuery = "highscoresL4";
-		insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
-		insertType = new UnityScript.Lang.Array(new object[] {"text", "int"} );
+		tableName = "highscoresL4";
+		columnNames = new UnityScript.Lang.Array(new object[] {"playerName", "time"} );
+		columnTypes = new UnityScript.Lang.Array(new object[] {"text", "int"} );
 		
 		try {
-			db.CreateTable (sqlQuery, insertValues, insertType);
+			db.CreateTable (tableName, columnNames, columnTypes);
 		} catch (System.Exception e){
 			
 		}
 
-		sqlQuery = "savedgames";
-		insertValues = new UnityScript.Lang.Array(new object[] {"playerName", "scene", "level", "time", "x", "z", "lives"} );
+		tableName = "savedgames";
+		columnNames = new UnityScript.Lang.Array(new object[] {"playerName", "scene", "level", "time", "x", "z", "lives"} );
 		// Column order here defines the order GameController writes and ResumeGameSceneController
 		// reads.
-		insertType = new UnityScript.Lang.Array(new object[] {"text", "int", "int", "int", "float", "float", "int"} );
+		columnTypes = new UnityScript.Lang.Array(new object[] {"text", "int", "int", "int", "float", "float", "int"} );
 		
 		try {
-			db.CreateTable (sqlQuery, insertValues, insertType);
+			db.CreateTable (tableName, columnNames, columnTypes);
 		} catch (System.Exception e){
 			
 		}
