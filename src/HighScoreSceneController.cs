@@ -60,7 +60,7 @@ public class HighScoreSceneController : MonoBehaviour {
 		GUI.Label (new Rect (Screen.width/2-50, Screen.height/2 - 130, 100,30), "High Scores");
 		GUI.Label (new Rect (Screen.width/2-50, Screen.height/2 - 100, 100,30), "Name | Time");
 
-		// Rows are drawn in the order the table returns them, not sorted by time.
+		// Rows are drawn in the order ReadFullTable returns them: sorted by time, quickest first.
 		int i = 1;
 		int y = 0;
 		int x = 0;
